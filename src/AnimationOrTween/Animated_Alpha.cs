@@ -1,0 +1,49 @@
+using UnityEngine;
+
+namespace AnimationOrTween
+{
+	public enum Trigger
+	{
+		OnClick,
+		OnHover,
+		OnPress,
+		OnHoverTrue,
+		OnHoverFalse,
+		OnPressTrue,
+		OnPressFalse,
+		OnActivate,
+		OnActivateTrue,
+		OnActivateFalse,
+		OnDoubleClick,
+		OnSelect,
+		OnSelectTrue,
+		OnSelectFalse,
+	}
+
+	/// <summary>
+	/// Values are signed so a direction can multiply a tween's play step.
+	/// </summary>
+	public enum Direction
+	{
+		Reverse = -1,
+		Toggle = 0,
+		Forward = 1,
+	}
+
+	public enum EnableCondition
+	{
+		DoNothing = 0,
+		EnableThenPlay = 1,
+		IgnoreDisabledState = 2,
+	}
+
+	public enum DisableCondition
+	{
+		/// <summary>
+		/// The sign matches the Direction a tween must end in before it is disabled.
+		/// </summary>
+		DisableAfterReverse= -1,
+		DoNotDisable = 0,
+		DisableAfterForward = 1,
+	}
+}
