@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 
-/// <summary>
-/// The constructor stores none of its arguments, so every field keeps its default value.
-/// </summary>
 public class BallData {
     public int id;                                      //编号
     public float radius;                                //半径
@@ -23,6 +20,12 @@ public class BallData {
     /// <param name="radius">半径</param>
     /// <param name="isSpecial">是否是特殊小球</param>
     public BallData(int id, float radius, bool isSpecial, string name, int baseScore, int composeScore) {
+        this.id = id;
+        this.radius = radius;
+        this.isSpecial = isSpecial;
+        this.name = name;
+        this.baseScore = baseScore;
+        this.composeScore = composeScore;
     }
 
     /// <summary>

@@ -24,3 +24,21 @@ public enum LockType
 	XingQiu,
 	ShuiGuo,
 }
+
+/// <summary>
+/// 皮肤：解锁图标
+/// </summary>
+[System.Serializable]
+public class PiFu
+{
+    public GameObject m_lock;
+}
+
+/// <summary>
+/// 背景音乐
+/// </summary>
+[System.Serializable]
+public class BGSoundInfo
+{
+    public AudioClip clip;
+}

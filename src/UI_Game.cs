@@ -129,7 +129,6 @@ public class UI_Game : MonoBehaviour
     {
         #region 结束UI显示
         // These three roots must be found before the Init calls, which all search under them.
-        // InitUILogin also reads the max score label from UI_GameEnd.
         UI_Main = transform.Find("UI_Main").gameObject;
         UI_Login = transform.Find("UI_Login").gameObject;
         UI_GameEnd = transform.Find("UI_GameEnd").gameObject;
@@ -205,7 +204,7 @@ public class UI_Game : MonoBehaviour
         Utils.AddClick(GGQueDingButton,QueDingKanGuangGao);
         Utils.AddClick(GGQuXiaoBtn, QuXiaoGuangGao);
 
-        m_labelMaxScore = UI_GameEnd.transform.Find("MaxScoreLabel").GetComponent<UILabel>();
+        m_labelMaxScore = UI_Login.transform.Find("MaxScoreLabel").GetComponent<UILabel>();
 
         m_btnStart = UI_Login.transform.Find("Btn_Play").gameObject;
         Utils.AddClick(m_btnStart, OnClickBtnStart);
@@ -751,11 +750,11 @@ public class UI_Game : MonoBehaviour
         // one.
         if (UIToggle.current.value)
         {
-            UIToggle.current.GetComponent<Rot>().enabled = true;
+            UIToggle.current.GetComponent<ButtonRotation>().enabled = true;
         }
         else
         {
-            UIToggle.current.GetComponent<Rot>().enabled = false;
+            UIToggle.current.GetComponent<ButtonRotation>().enabled = false;
         }
     }
 
@@ -775,7 +774,7 @@ public class UI_Game : MonoBehaviour
     {
         YinYueInfo.SetActive(true);
 
-        // Rotation is reset because Rot turns these toggles while it is enabled.
+        // Rotation is reset because ButtonRotation turns these toggles while it is enabled.
         m_YinXiaoToggle.transform.rotation = Quaternion.identity;
         m_YinYueToggle.transform.rotation = Quaternion.identity;
     }
@@ -784,11 +783,11 @@ public class UI_Game : MonoBehaviour
     {
         if (UIToggle.current.value)
         {
-            UIToggle.current.GetComponent<Rot>().enabled = true;
+            UIToggle.current.GetComponent<ButtonRotation>().enabled = true;
         }
         else
         {
-            UIToggle.current.GetComponent<Rot>().enabled = false;
+            UIToggle.current.GetComponent<ButtonRotation>().enabled = false;
         }
         // The toggle state is the on/off flag for background music.
         AudioSourceControl.Instance.BGVolum = UIToggle.current.value;
@@ -798,11 +797,11 @@ public class UI_Game : MonoBehaviour
     {
         if (UIToggle.current.value)
         {
-            UIToggle.current.GetComponent<Rot>().enabled = true;
+            UIToggle.current.GetComponent<ButtonRotation>().enabled = true;
         }
         else
         {
-            UIToggle.current.GetComponent<Rot>().enabled = false;
+            UIToggle.current.GetComponent<ButtonRotation>().enabled = false;
         }
         AudioSourceControl.Instance.YinXiaoValum = UIToggle.current.value;
     }
@@ -886,7 +885,7 @@ public class UI_Game : MonoBehaviour
         // Ball dropping is blocked while the ad prompt is handled, whether the player confirms or
         // cancels.
         gameCtrlInstance.CanDownBall = false;
-        TTAdHolder.Instance.PlayHorizontalAD(() => { return; });
+        TTAdHolder.Instance.PlayHorizontalAD(KanWanGuangGao);
     }
 
     public void QuXiaoGuangGao(GameObject go)
