@@ -30,7 +30,12 @@ namespace UnityEngine {
         public Transform transform { get; private set; }
         public GameObject gameObject { get { return this; } }
         public bool activeSelf { get; private set; }
-        public GameObject(string name) { this.name = name; activeSelf = true; transform = AddComponent<Transform>(); }
+        public GameObject(string name) {
+            this.name = name;
+            activeSelf = true;
+            transform = new Transform { gameObject = this };
+            components.Add(transform);
+        }
         public bool activeInHierarchy {
             get { return activeSelf && !destroyed && (transform.parent == null ? Engine.roots.Contains(this) : transform.parent.gameObject.activeInHierarchy); }
         }

@@ -125,3 +125,18 @@ namespace UnityEngine {
         }
     }
 }
+
+namespace UnityEngine {
+    /// <summary>An animation that draws nothing: after length seconds it sends endEvent, as its clip's end event would.</summary>
+    public class Animation : MonoBehaviour {
+        public float length;
+        public string endEvent;
+        float played;
+        void Update() {
+            played += Time.deltaTime;
+            if (played < length || endEvent == null) return;
+            SendMessage(endEvent);
+            endEvent = null;
+        }
+    }
+}
