@@ -45,14 +45,14 @@ public static class GameScene {
         GameObject login = Add(game, "UI_Login");
         Sprite(Add(login, "Sprite_BG"), "BG_1");
         Label(login, "MaxScoreLabel", 0, 300);
-        Sprite(Add(login, "Btn_Play", 0, -200), "1");
-        Sprite(Add(login, "Btn_PiFu", -200, -400), "2");
-        Sprite(Add(login, "Btn_GameSet", 200, -400), "3");
+        Sprite(Add(login, "Btn_Play", 0, -200), "12");
+        Sprite(Add(login, "Btn_PiFu", -200, -400), "13");
+        Sprite(Add(login, "Btn_GameSet", 200, -400), "14");
 
         GameObject end = Add(game, "UI_GameEnd", 0, 0, false);
         Label(end, "ScoreLabel", 0, 200);
-        Sprite(Add(end, "Btn_Play", -150, -200), "4");
-        Sprite(Add(end, "Btn_BackLobby", 150, -200), "5");
+        Sprite(Add(end, "Btn_Play", -150, -200), "15");
+        Sprite(Add(end, "Btn_BackLobby", 150, -200), "16");
 
         GameObject tip = Add(Add(game, "TipPanel"), "GuangGaoTanChuang", 0, 0, false);
         Sprite(Add(tip, "GGQueDing", -100, -100), "GGQueDing");
@@ -73,15 +73,15 @@ public static class GameScene {
 
         GameObject audio = Add(game, "Audio_Toggle", 0, 0, false);
         Add(audio, "YinYuePanel");
-        Spinner(audio, "BGSound", true, ui.BGSoundChange).GetComponent<UISprite>().spriteName = "6";
-        Spinner(audio, "YinXiaoSound", true, ui.YinXiaoChange).GetComponent<UISprite>().spriteName = "7";
+        Spinner(audio, "BGSound", true, ui.BGSoundChange).GetComponent<UISprite>().spriteName = "17";
+        Spinner(audio, "YinXiaoSound", true, ui.YinXiaoChange).GetComponent<UISprite>().spriteName = "18";
         GameObject score = Add(audio, "Score");
-        Sprite(Add(score, "ScoreButton"), "8");
+        Sprite(Add(score, "ScoreButton"), "19");
         GameObject scoreInfo = Add(score, "ScoreInfo", 0, 0, false);
         Add(scoreInfo, "ScorePanel");
         ui.m_Scorelist = Enumerable.Range(0, PlayerLocalData.ScoreCount).Select(i => Label(scoreInfo, "Score" + i, 0, 200 - 60 * i)).ToList();
         GameObject shuoMing = Add(audio, "ShuoMing");
-        Sprite(Add(shuoMing, "ShuoMingButton"), "9");
+        Sprite(Add(shuoMing, "ShuoMingButton"), "20");
         Add(Add(shuoMing, "Info", 0, 0, false), "ShuoMingPanel");
         Sprite(Add(game, "XuanFeng"), "XuanFeng").gameObject.AddComponent<XuanFeng>();
 
@@ -219,7 +219,7 @@ public static class GameScene {
     public static string Show() {
         StringBuilder text = new StringBuilder();
         Describe(UIGame.transform, "", text);
-        AudioSource[] audio = AudioSourceControl.Instance.gameObject.components.OfType<AudioSource>().ToArray();
+        AudioSource[] audio = AudioSourceControl.Instance.gameObject.GetComponents<AudioSource>();
         text.AppendLine("music: " + audio[0].clip.name + ", volume " + audio[0].volume + (audio[0].isPlaying ? ", playing" : ""));
         text.AppendLine("sound effects: volume " + audio[1].volume + ", last played " + (audio[1].lastOneShot == null ? "none" : audio[1].lastOneShot.name));
         foreach (string line in string.Join("", GUILayout.labels).Split('\n', System.StringSplitOptions.RemoveEmptyEntries).TakeLast(10)) text.AppendLine("log: " + line);

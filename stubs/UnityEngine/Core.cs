@@ -40,6 +40,7 @@ namespace UnityEngine {
             get { return activeSelf && !destroyed && (transform.parent == null ? Engine.roots.Contains(this) : transform.parent.gameObject.activeInHierarchy); }
         }
         public T GetComponent<T>() where T : Component { return components.OfType<T>().FirstOrDefault(); }
+        public T[] GetComponents<T>() where T : Component { return components.OfType<T>().ToArray(); }
         public T AddComponent<T>() where T : Component, new() {
             T c = new T();
             c.gameObject = this;

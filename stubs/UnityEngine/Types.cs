@@ -41,6 +41,7 @@ namespace UnityEngine {
 
     public static class Random {
         static System.Random rng = new System.Random();
+        public static void InitState(int seed) { rng = new System.Random(seed); }
         public static int Range(int min, int max) { return rng.Next(min, max); }
         public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
     }
