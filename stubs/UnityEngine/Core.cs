@@ -81,7 +81,7 @@ namespace UnityEngine {
     }
 
     public class MonoBehaviour : Behaviour {
-        public void StartCoroutine(IEnumerator routine) { Engine.Run(this, routine); }
+        public void StartCoroutine(IEnumerator routine) { Engine.StartRoutine(this, routine); }
     }
 
     public class Transform : Component {
@@ -231,7 +231,7 @@ namespace UnityEngine {
             return g;
         }
 
-        internal static void Run(MonoBehaviour owner, IEnumerator it) { Next(new Routine { owner = owner, it = it }); }
+        internal static void StartRoutine(MonoBehaviour owner, IEnumerator it) { Next(new Routine { owner = owner, it = it }); }
         static void Next(Routine r) {
             if (!r.it.MoveNext()) return;
             WaitForSeconds w = r.it.Current as WaitForSeconds;
