@@ -123,18 +123,23 @@ public class GameCtrl : MonoBehaviour {
 
     //清除本局剩下的小球
     void ClearRound() {
-        UseChuiZi = false;
-        m_uiGame.ChuiZiPanel.SetActive(false);
+        ClearWaitingBall();
         foreach (GameObject ball in GetBallList()) {
             Destroy(ball);
         }
-        Destroy(newballObj);
         Destroy(BingXiangball);
+        BingXiangball = null;
+        hitObj = null;
+    }
+
+    //结束锤子模式，删掉等待落下的小球
+    void ClearWaitingBall() {
+        UseChuiZi = false;
+        m_uiGame.ChuiZiPanel.SetActive(false);
+        Destroy(newballObj);
         newball = null;
         newballObj = null;
         newballRigid2D = null;
-        BingXiangball = null;
-        hitObj = null;
     }
 
     //前几个球按顺序，之后随机
@@ -285,12 +290,7 @@ public class GameCtrl : MonoBehaviour {
         endflag = true;
         GameStop = true;
         m_state = GameState.GAMEEND_STATE;
-        UseChuiZi = false;
-        m_uiGame.ChuiZiPanel.SetActive(false);
-        Destroy(newballObj);
-        newball = null;
-        newballObj = null;
-        newballRigid2D = null;
+        ClearWaitingBall();
         StartCoroutine(GameEndIE());
     }
 
