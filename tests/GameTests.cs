@@ -35,6 +35,13 @@ public class GameTests : IDisposable {
     static List<Ball> Balls() { return Ctrl.GetBallList().Select(b => b.GetComponent<Ball>()).ToList(); }
     static AudioSource[] Audio() { return AudioSourceControl.Instance.gameObject.GetComponents<AudioSource>(); }
 
+    // ends the round as the first ball in play crossing the end line would
+    static void EndRound() {
+        Ctrl.BlinkBall = Balls()[0].gameObject;
+        Ctrl.GameEnd();
+        GameScene.Wait(5);
+    }
+
     static void Play(params int[] ids) {
         Define._CreateBallList1 = ids;
         Click("UI_Login/Btn_Play");
@@ -145,9 +152,7 @@ public class GameTests : IDisposable {
         Play(2, 3, 1);
         Drop(360);
         Click("UI_Main/Buttom/Btn_bingxiang");
-        Ctrl.BlinkBall = Balls()[0].gameObject;
-        Ctrl.GameEnd();
-        GameScene.Wait(5);
+        EndRound();
         Assert.Equal("2", Text("UI_GameEnd/ScoreLabel"));
     }
 
@@ -155,9 +160,7 @@ public class GameTests : IDisposable {
     public void BestScore_IsSavedAndShownAfterARestart() {
         Play(3, 1);
         Drop(360);
-        Ctrl.BlinkBall = Balls()[0].gameObject;
-        Ctrl.GameEnd();
-        GameScene.Wait(5);
+        EndRound();
         GameScene.Load();
         Assert.Equal("历史最高得分:3", Text("UI_Login/MaxScoreLabel"));
         Assert.Equal("3", Text("Audio_Toggle/Score/ScoreInfo/Score0"));
@@ -175,17 +178,13 @@ public class GameTests : IDisposable {
     public void EndScreen_RestartsOrGoesBackToLobby() {
         Play(1, 2);
         Drop(360);
-        Ctrl.BlinkBall = Balls()[0].gameObject;
-        Ctrl.GameEnd();
-        GameScene.Wait(5);
+        EndRound();
         Click("UI_GameEnd/Btn_Play");
         Assert.True(Shown("UI_Main"));
         Assert.Equal("分数:0", Text("UI_Main/LabelScore"));
         Assert.Empty(Balls());
         Drop(360);
-        Ctrl.BlinkBall = Balls()[0].gameObject;
-        Ctrl.GameEnd();
-        GameScene.Wait(5);
+        EndRound();
         Click("UI_GameEnd/Btn_BackLobby");
         Assert.True(Shown("UI_Login"));
     }
