@@ -135,8 +135,9 @@ public class Ball : MonoBehaviour {
                 // Touching a different kind clears the flag so the ball can merge again later.
                 BeenCol = false;
             }
-            // Balls at the max id never merge further.
-            if (bl && id < gameCtrlInstance.GetMaxId()) {
+            // Balls at the max id never merge further, and a ball already in another merge is not
+            // taken: it may only be merged by the ball whose contact claimed it.
+            if (bl && id < gameCtrlInstance.GetMaxId() && (!otherBall.BeenCol || otherBall.otherObj == gameObject)) {
                 ChangeBall(true, otherObj, gameObject);
             }
             }

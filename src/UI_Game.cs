@@ -42,6 +42,7 @@ public class UI_Game : MonoBehaviour
 
         set
         {
+            pifuCurrent = value;
             // Each skin uses a pair of backgrounds: skin 0 gets BG_2 in game and BG_1 in the
             // lobby, skin 1 gets BG_4 and BG_3.
             m_GameBG.GetComponent<UISprite>().spriteName = "BG_" + (value * 2 + 2).ToString();
@@ -232,6 +233,7 @@ public class UI_Game : MonoBehaviour
         Utils.AddClick(m_btnYinYue, OnClickYinYueButton);
 
         YinYueInfo= transform.Find("Audio_Toggle").gameObject;
+        m_btnCloseYinYuePanel = YinYueInfo.transform.Find("CloseButton").gameObject;
 
         Utils.AddClick(m_btnCloseYinYuePanel, CloseYinYue);
         YinYuePanel =YinYueInfo.transform.Find("YinYuePanel").gameObject;
@@ -483,7 +485,7 @@ public class UI_Game : MonoBehaviour
 
     private void OnClickChuiZi(GameObject go)
     {
-        if (gameCtrlInstance.ChuiZiCount > 0 || !gameCtrlInstance.GameStop || !gameCtrlInstance.newball.WanNeng)
+        if (gameCtrlInstance.ChuiZiCount > 0 && !gameCtrlInstance.GameStop && (gameCtrlInstance.newball == null || !gameCtrlInstance.newball.WanNeng))
         {
             if (gameCtrlInstance.UseChuiZi)
             {
@@ -500,7 +502,7 @@ public class UI_Game : MonoBehaviour
 
     private void OnClickYouQi(GameObject go)
     {
-        if (gameCtrlInstance.YouQiCount > 0 || !gameCtrlInstance.GameStop || !gameCtrlInstance.UseChuiZi)
+        if (gameCtrlInstance.YouQiCount > 0 && !gameCtrlInstance.GameStop && !gameCtrlInstance.UseChuiZi)
         {
             if (gameCtrlInstance.newball != null && !gameCtrlInstance.newball.WanNeng)
             {
@@ -525,8 +527,8 @@ public class UI_Game : MonoBehaviour
     private void OnClickXuanFeng(GameObject go)
     {
         Debug.Log(gameCtrlInstance.GetBallList().Count);
-        // A swap needs at least two balls, a remaining use, and a running game.
-        if(gameCtrlInstance.XuanFengCount<=0|| gameCtrlInstance.GameStop||gameCtrlInstance.GetBallList().Count<=1)
+        // A swap needs at least two balls, a remaining use, a running game and no swap under way.
+        if(gameCtrlInstance.XuanFengCount<=0|| gameCtrlInstance.GameStop||gameCtrlInstance.GetBallList().Count<=1||WaitXuanFeng)
         {
             return;
         }else

@@ -58,11 +58,16 @@ public class YuJingXian : MonoBehaviour
 		if (col.gameObject.tag == "Ball" && col.gameObject.GetComponent<Ball> ().InScene) 
 		{
                 HasBall = true;
+			// A ball that lands in the zone enters it before it is InScene, so it is tracked here.
+			if (!BallList.Contains(col.gameObject))
+			{
+				BallList.Add(col.gameObject);
+			}
 		} 
-		else 
+		else if (BallList.Count == 0)
 		{
-			// Any other collider staying in the zone hides the line and clears HasBall for that
-			// frame, even if a ball is also inside.
+			// Any other collider staying in the zone hides the line and clears HasBall, unless a
+			// tracked ball is still inside.
 			Line.GetComponent<UISprite>().alpha = 0;
 			HasBall = false;
 		}

@@ -73,6 +73,7 @@ public static class GameScene {
 
         GameObject audio = Add(game, "Audio_Toggle", 0, 0, false);
         Add(audio, "YinYuePanel");
+        Sprite(Add(audio, "CloseButton", 300, 500), "Close");
         Spinner(audio, "BGSound", true, ui.BGSoundChange).GetComponent<UISprite>().spriteName = "17";
         Spinner(audio, "YinXiaoSound", true, ui.YinXiaoChange).GetComponent<UISprite>().spriteName = "18";
         GameObject score = Add(audio, "Score");

@@ -97,6 +97,16 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
+    public void Merge_ABallAlreadyMergingIsNotTakenByAThird() {
+        Play(1, 1, 1, 3);
+        Drop(360);
+        Drop(464.6f);
+        Drop(412.3f);
+        Assert.Equal(new[] { 1, 2 }, Balls().Select(b => b.id));
+        Assert.Equal("分数:4", Text("UI_Main/LabelScore"));
+    }
+
+    [Fact]
     public void Merge_MaxIdBallsStayApart() {
         Play(11, 11, 1);
         Drop(360);
@@ -123,6 +133,12 @@ public class GameTests : IDisposable {
         float before = line.alpha;
         GameScene.Wait(0.2f);
         Assert.NotEqual(before, line.alpha);
+        YuJingXian zone = At("UI_Main/Balls/YuJingXian").GetComponent<YuJingXian>();
+        Assert.Null(GameScene.Touch(360, 900));
+        for (int i = 0; i < 20; i++) {
+            GameScene.Wait(0.02f);
+            Assert.True(zone.HasBall);
+        }
         Ball top = Balls().Single(b => b.id == 3);
         Click("UI_Main/Buttom/Btn_ChuiZi");
         Vector3 p = Ctrl.m_uiCamera.WorldToScreenPoint(top.transform.position);
@@ -233,8 +249,14 @@ public class GameTests : IDisposable {
     [Fact]
     public void Brush_MakesAWildcardAndTurnsItBack() {
         Play(2, 1);
+        Click("UI_Main/Buttom/Btn_ChuiZi");
+        Click("UI_Main/Buttom/Btn_YouQi");
+        Assert.False(Ctrl.newball.WanNeng);
+        Click("UI_Main/Buttom/Btn_ChuiZi");
         Click("UI_Main/Buttom/Btn_YouQi");
         Assert.True(Ctrl.newball.WanNeng);
+        Click("UI_Main/Buttom/Btn_ChuiZi");
+        Assert.False(Ctrl.UseChuiZi);
         Assert.Equal("999", Ctrl.newball.GetComponent<UISprite>().spriteName);
         Assert.Equal(0, Ctrl.YouQiCount);
         Assert.False(Ctrl.CanClick());
@@ -256,6 +278,7 @@ public class GameTests : IDisposable {
         Drop(550);
         List<Ball> balls = Balls();
         List<float> before = balls.Select(b => b.transform.localPosition.x).ToList();
+        Click("UI_Main/Buttom/Btn_XuanFeng");
         Click("UI_Main/Buttom/Btn_XuanFeng");
         Assert.False(Ctrl.CanClick());
         GameScene.Wait(1.1f);
@@ -358,6 +381,9 @@ public class GameTests : IDisposable {
         Click("Audio_Toggle/BGSound");
         Assert.Equal(1, Audio()[0].volume);
         Click("Audio_Toggle/YinYuePanel");
+        Assert.False(Shown("Audio_Toggle"));
+        Click("UI_Login/Btn_GameSet");
+        Click("Audio_Toggle/CloseButton");
         Assert.False(Shown("Audio_Toggle"));
     }
 
