@@ -60,7 +60,7 @@ public class Ball : MonoBehaviour {
     /// counts as in the scene.
     /// </summary>
     void OnCollisionEnter2D(Collision2D col) {
-        CollsionBall(col.gameObject);
+        CollisionBall(col.gameObject);
         if (col.gameObject.tag == "Ball") { 
             InScene = true;
         }
@@ -70,7 +70,7 @@ public class Ball : MonoBehaviour {
     /// <summary>
     /// 碰撞后小球判定
     /// </summary>
-    public void CollsionBall(GameObject col) {
+    public void CollisionBall(GameObject col) {
         if (col.name!= "biankuang2" && col.name != "biankuang3") {
             InScene = true;
         }
@@ -81,7 +81,7 @@ public class Ball : MonoBehaviour {
         otherObj = col.gameObject;
         otherBall = otherObj.GetComponent<Ball>();
         otherRigid2D = otherObj.GetComponent<Rigidbody2D>();
-        bool bl = false;
+        bool merge = false;
         //不会碰撞剑和光墙的脚本
         if (otherBall != null) {
             #region 特殊小球碰撞
@@ -92,16 +92,16 @@ public class Ball : MonoBehaviour {
                 //如果这个万能的速度大           
                 if (otherRigid2D.velocity.sqrMagnitude > rigid2D.velocity.sqrMagnitude) {
                     BeenCol = true;
-                    bl = true;
+                    merge = true;
                 }
                 else if (otherRigid2D.velocity.sqrMagnitude == rigid2D.velocity.sqrMagnitude) {
                     //如果这个对象在被碰对象的左方
                     if (otherObj.transform.localPosition.x < transform.localPosition.x) {
                         BeenCol = true;
-                        bl = true;
+                        merge = true;
                     }
                 }
-                if (bl && id< gameCtrlInstance.GetMaxId()) {
+                if (merge && id< gameCtrlInstance.GetMaxId()) {
                     //这个万能的合成
                     ChangeBall(true, otherObj, gameObject);
                 }
@@ -123,11 +123,11 @@ public class Ball : MonoBehaviour {
                     BeenCol = true;
                 }
                 if (otherObj.transform.localPosition.y > transform.localPosition.y) { //如果这个对象在被碰对象的上方
-                    bl = true;
+                    merge = true;
                 }
                 else if (otherObj.transform.localPosition.y == transform.localPosition.y) { //如果这个对象在被碰对象的左方
                     if (otherObj.transform.localPosition.x < transform.localPosition.x) {
-                        bl = true;
+                        merge = true;
                     }
                 }
             }
@@ -137,7 +137,7 @@ public class Ball : MonoBehaviour {
             }
             // Balls at the max id never merge further, and a ball already in another merge is not
             // taken: it may only be merged by the ball whose contact claimed it.
-            if (bl && id < gameCtrlInstance.GetMaxId() && (!otherBall.BeenCol || otherBall.otherObj == gameObject)) {
+            if (merge && id < gameCtrlInstance.GetMaxId() && (!otherBall.BeenCol || otherBall.otherObj == gameObject)) {
                 ChangeBall(true, otherObj, gameObject);
             }
             }
@@ -162,8 +162,8 @@ public class Ball : MonoBehaviour {
                 id == col2D[i].GetComponent<Ball>().id) {
                     // Both sides are told about the contact so the two priority rules above settle
                     // the same pair.
-                    col2D[i].GetComponent<Ball>().CollsionBall(gameObject);
-                    CollsionBall(col2D[i].gameObject);
+                    col2D[i].GetComponent<Ball>().CollisionBall(gameObject);
+                    CollisionBall(col2D[i].gameObject);
                 }
             }
         }

@@ -311,7 +311,7 @@ public class UI_Game : MonoBehaviour
     private void InitUIGameEnd()
     {
         m_btnReStart = UI_GameEnd.transform.Find("Btn_Play").gameObject;
-        Utils.AddClick(m_btnReStart, OnClickReStrat);
+        Utils.AddClick(m_btnReStart, OnClickReStart);
         m_gameEndScore = UI_GameEnd.transform.Find("ScoreLabel").GetComponent<UILabel>();
         m_BtnBackLobby = UI_GameEnd.transform.Find("Btn_BackLobby").gameObject;
         Utils.AddClick(m_BtnBackLobby, OnClickBtnLobby);
@@ -380,7 +380,7 @@ public class UI_Game : MonoBehaviour
         }
     }
 
-    private void OnClickReStrat(GameObject go)
+    private void OnClickReStart(GameObject go)
     {
         gameCtrlInstance.GameStart();
     }
@@ -393,8 +393,8 @@ public class UI_Game : MonoBehaviour
     //创建下一个球
     public void CreateNextBall(int id)
     {
-        int spriyenId = gameCtrlInstance.GetNewID(id);
-        m_nextBall.spriteName = spriyenId.ToString();
+        int spriteId = gameCtrlInstance.GetNewID(id);
+        m_nextBall.spriteName = spriteId.ToString();
     }
 
     //  清算所有球
