@@ -144,7 +144,7 @@ public class UI_Game : MonoBehaviour
     {
         //底框设置
 
-        DiBianKuang.offset -= new Vector2(0,( (float)Screen.width/(float)Screen.height-0.5625f)/0.083f*30);
+        DiBianKuang.offset -= new Vector2(0,( (float)Screen.width/Screen.height-0.5625f)/0.083f*30);
 
         PlayerLocalData.SetScore();
 
@@ -546,33 +546,30 @@ public class UI_Game : MonoBehaviour
         XuanFengAni.SetActive(false);
         XuanFengAni.SetActive(true);
         yield return new WaitForSeconds(1f);
-        List<GameObject> BallList = gameCtrlInstance.GetBallList();
+        List<GameObject> BallList = gameCtrlInstance.GetBallList();//获取所有球
         // Positions are captured before shuffling, so each ball lands on a position some ball
         // held.
-        List<Vector3> poslist1 = new List<Vector3>();//获取所有位置
+        List<Vector3> posList = new List<Vector3>();//获取所有位置
         for(int i = 0; i < BallList.Count;i++)
         {
-            poslist1.Add(BallList[i].transform.position);
+            posList.Add(BallList[i].transform.position);
         }
-        // This is the same list instance GetBallList returned, not a copy; the removals below
-        // empty it.
-        List<GameObject>poslist2 = BallList;//获取所有球
-        List<GameObject>poslist3=new List<GameObject>();
-        int countNum = poslist2.Count;
-        while (poslist3.Count<countNum)
+        List<GameObject>shuffledBalls=new List<GameObject>();
+        int countNum = BallList.Count;
+        while (shuffledBalls.Count<countNum)
         {
             // Draws from the shrinking list until every ball has been picked once, giving a random
             // order.
-            int random= Random.Range(0, poslist2.Count);
-            if (!poslist3.Contains(poslist2[random]))
+            int random= Random.Range(0, BallList.Count);
+            if (!shuffledBalls.Contains(BallList[random]))
             {
-                poslist3.Add(poslist2[random]);
-                poslist2.Remove(poslist2[random]);
+                shuffledBalls.Add(BallList[random]);
+                BallList.Remove(BallList[random]);
             }
         }
-        for (int i = 0; i < poslist3.Count; i++)
+        for (int i = 0; i < shuffledBalls.Count; i++)
         {
-            poslist3[i].transform.position = poslist1[i];
+            shuffledBalls[i].transform.position = posList[i];
         }
             gameCtrlInstance.XuanFengCount--;
         AudioSourceControl.Instance.PlayYinXiao("旋风");
@@ -663,53 +660,54 @@ public class UI_Game : MonoBehaviour
         // The start button's sprite name must parse as an integer, or int.Parse throws. Its value
         // tells which skin's sprite set is showing now.
         int spriteId = int.Parse(m_btnStart.GetComponent<UISprite>().spriteName);
-        int num=-1;
-        // num counts extra steps of 11 in the sprite id, capped by four passes. Id 5 gives 0, id
-        // 20 gives 0, id 30 gives 1.
+        int shownSkin=-1;
+        // shownSkin counts extra steps of 11 in the sprite id, capped by four passes. Id 5 gives 0,
+        // id 20 gives 0, id 30 gives 1.
         for(int i = 1; i <= 4; i++)
         {
             spriteId -= 11;
             if (spriteId <= 0)
             {
-                if (num <= 0)
+                if (shownSkin <= 0)
                 {
-                    num=0;
+                    shownSkin=0;
                 }
                 break;
             }
             else
             {
-                num++;
+                shownSkin++;
             }
         }
 
 
         // Every sprite below is shifted by the same amount, so all of them must share the same
-        // numbering as the start button. Skin 0 with num > 0 subtracts num * maxId + 3.
+        // numbering as the start button. Skin 0 with shownSkin > 0 subtracts
+        // shownSkin * maxId + 3.
         if (gameCtrlInstance.PiFuMul == 0)
         {
-            if (num == 0)
+            if (shownSkin == 0)
             {
                 return;
             }
             else
             {
-                Debug.Log((int.Parse(m_btnStart.GetComponent<UISprite>().spriteName) - num * gameCtrlInstance.maxId - 3).ToString());
-                Debug.Log((int.Parse(m_btnPiFu.GetComponent<UISprite>().spriteName) - num * gameCtrlInstance.maxId-3).ToString());
-                m_btnStart.GetComponent<UISprite>().spriteName = (int.Parse(m_btnStart.GetComponent<UISprite>().spriteName) - num * gameCtrlInstance.maxId - 3).ToString();
-                m_btnPiFu.GetComponent<UISprite>().spriteName = (int.Parse(m_btnPiFu.GetComponent<UISprite>().spriteName) - num * gameCtrlInstance.maxId - 3).ToString();
-                m_btnYinYue.GetComponent<UISprite>().spriteName= (int.Parse(m_btnYinYue.GetComponent<UISprite>().spriteName) - num * gameCtrlInstance.maxId - 3).ToString();
-                End_ZaiLaiYiCi.GetComponent<UISprite>().spriteName = (int.Parse(End_ZaiLaiYiCi.GetComponent<UISprite>().spriteName) - num * gameCtrlInstance.maxId - 3).ToString();
-                End_FanHui.GetComponent<UISprite>().spriteName= (int.Parse(End_FanHui.GetComponent<UISprite>().spriteName) - num * gameCtrlInstance.maxId - 3).ToString();
-                m_YinYueToggle.GetComponent<UISprite>().spriteName = (int.Parse(m_YinYueToggle.GetComponent<UISprite>().spriteName) - num * gameCtrlInstance.maxId - 3).ToString();
-                m_YinXiaoToggle.GetComponent<UISprite>().spriteName = (int.Parse(m_YinXiaoToggle.GetComponent<UISprite>().spriteName) - num * gameCtrlInstance.maxId - 3).ToString();
-                ScoreListButton.GetComponent<UISprite>().spriteName = (int.Parse(ScoreListButton.GetComponent<UISprite>().spriteName) - num * gameCtrlInstance.maxId - 3).ToString();
-                ShuoMingButton.GetComponent<UISprite>().spriteName = (int.Parse(ShuoMingButton.GetComponent<UISprite>().spriteName) - num * gameCtrlInstance.maxId - 3).ToString();
+                Debug.Log((int.Parse(m_btnStart.GetComponent<UISprite>().spriteName) - shownSkin * gameCtrlInstance.maxId - 3).ToString());
+                Debug.Log((int.Parse(m_btnPiFu.GetComponent<UISprite>().spriteName) - shownSkin * gameCtrlInstance.maxId-3).ToString());
+                m_btnStart.GetComponent<UISprite>().spriteName = (int.Parse(m_btnStart.GetComponent<UISprite>().spriteName) - shownSkin * gameCtrlInstance.maxId - 3).ToString();
+                m_btnPiFu.GetComponent<UISprite>().spriteName = (int.Parse(m_btnPiFu.GetComponent<UISprite>().spriteName) - shownSkin * gameCtrlInstance.maxId - 3).ToString();
+                m_btnYinYue.GetComponent<UISprite>().spriteName= (int.Parse(m_btnYinYue.GetComponent<UISprite>().spriteName) - shownSkin * gameCtrlInstance.maxId - 3).ToString();
+                End_ZaiLaiYiCi.GetComponent<UISprite>().spriteName = (int.Parse(End_ZaiLaiYiCi.GetComponent<UISprite>().spriteName) - shownSkin * gameCtrlInstance.maxId - 3).ToString();
+                End_FanHui.GetComponent<UISprite>().spriteName= (int.Parse(End_FanHui.GetComponent<UISprite>().spriteName) - shownSkin * gameCtrlInstance.maxId - 3).ToString();
+                m_YinYueToggle.GetComponent<UISprite>().spriteName = (int.Parse(m_YinYueToggle.GetComponent<UISprite>().spriteName) - shownSkin * gameCtrlInstance.maxId - 3).ToString();
+                m_YinXiaoToggle.GetComponent<UISprite>().spriteName = (int.Parse(m_YinXiaoToggle.GetComponent<UISprite>().spriteName) - shownSkin * gameCtrlInstance.maxId - 3).ToString();
+                ScoreListButton.GetComponent<UISprite>().spriteName = (int.Parse(ScoreListButton.GetComponent<UISprite>().spriteName) - shownSkin * gameCtrlInstance.maxId - 3).ToString();
+                ShuoMingButton.GetComponent<UISprite>().spriteName = (int.Parse(ShuoMingButton.GetComponent<UISprite>().spriteName) - shownSkin * gameCtrlInstance.maxId - 3).ToString();
             }
         }else
         {
-            // Going from base sprites (num 0) to skin PiFuMul adds PiFuMul * maxId + 3.
-            if (num == 0)
+            // Going from base sprites (shownSkin 0) to skin PiFuMul adds PiFuMul * maxId + 3.
+            if (shownSkin == 0)
             {
                 m_btnStart.GetComponent<UISprite>().spriteName= (int.Parse(m_btnStart.GetComponent<UISprite>().spriteName)+ gameCtrlInstance.PiFuMul* gameCtrlInstance.maxId+3).ToString();
                 m_btnPiFu.GetComponent<UISprite>().spriteName = (int.Parse(m_btnPiFu.GetComponent<UISprite>().spriteName)+ gameCtrlInstance.PiFuMul * gameCtrlInstance.maxId+3).ToString();
@@ -723,16 +721,16 @@ public class UI_Game : MonoBehaviour
             }
             else
             {
-                // Going between two non-base skins shifts by (PiFuMul - num) * maxId, with no +3.
-                m_btnStart.GetComponent<UISprite>().spriteName = (int.Parse(m_btnStart.GetComponent<UISprite>().spriteName) - num * gameCtrlInstance.maxId+ gameCtrlInstance.maxId*gameCtrlInstance.PiFuMul).ToString();
-                m_btnPiFu.GetComponent<UISprite>().spriteName = (int.Parse(m_btnPiFu.GetComponent<UISprite>().spriteName) - num * gameCtrlInstance.maxId+ gameCtrlInstance.maxId * gameCtrlInstance.PiFuMul).ToString();
-                m_btnYinYue.GetComponent<UISprite>().spriteName = (int.Parse(m_btnYinYue.GetComponent<UISprite>().spriteName) - num * gameCtrlInstance.maxId+ gameCtrlInstance.maxId * gameCtrlInstance.PiFuMul).ToString();
-                End_ZaiLaiYiCi.GetComponent<UISprite>().spriteName = (int.Parse(End_ZaiLaiYiCi.GetComponent<UISprite>().spriteName) - num * gameCtrlInstance.maxId + gameCtrlInstance.maxId * gameCtrlInstance.PiFuMul).ToString();
-                End_FanHui.GetComponent<UISprite>().spriteName = (int.Parse(End_FanHui.GetComponent<UISprite>().spriteName) - num * gameCtrlInstance.maxId + gameCtrlInstance.maxId * gameCtrlInstance.PiFuMul).ToString();
-                m_YinYueToggle.GetComponent<UISprite>().spriteName = (int.Parse(m_YinYueToggle.GetComponent<UISprite>().spriteName) - num * gameCtrlInstance.maxId + gameCtrlInstance.maxId * gameCtrlInstance.PiFuMul).ToString();
-                m_YinXiaoToggle.GetComponent<UISprite>().spriteName = (int.Parse(m_YinXiaoToggle.GetComponent<UISprite>().spriteName) - num * gameCtrlInstance.maxId + gameCtrlInstance.maxId * gameCtrlInstance.PiFuMul).ToString();
-                ScoreListButton.GetComponent<UISprite>().spriteName = (int.Parse(ScoreListButton.GetComponent<UISprite>().spriteName) - num * gameCtrlInstance.maxId + gameCtrlInstance.maxId * gameCtrlInstance.PiFuMul).ToString();
-                ShuoMingButton.GetComponent<UISprite>().spriteName = (int.Parse(ShuoMingButton.GetComponent<UISprite>().spriteName) - num * gameCtrlInstance.maxId + gameCtrlInstance.maxId * gameCtrlInstance.PiFuMul).ToString();
+                // Going between two non-base skins shifts by (PiFuMul - shownSkin) * maxId, with no +3.
+                m_btnStart.GetComponent<UISprite>().spriteName = (int.Parse(m_btnStart.GetComponent<UISprite>().spriteName) - shownSkin * gameCtrlInstance.maxId+ gameCtrlInstance.maxId*gameCtrlInstance.PiFuMul).ToString();
+                m_btnPiFu.GetComponent<UISprite>().spriteName = (int.Parse(m_btnPiFu.GetComponent<UISprite>().spriteName) - shownSkin * gameCtrlInstance.maxId+ gameCtrlInstance.maxId * gameCtrlInstance.PiFuMul).ToString();
+                m_btnYinYue.GetComponent<UISprite>().spriteName = (int.Parse(m_btnYinYue.GetComponent<UISprite>().spriteName) - shownSkin * gameCtrlInstance.maxId+ gameCtrlInstance.maxId * gameCtrlInstance.PiFuMul).ToString();
+                End_ZaiLaiYiCi.GetComponent<UISprite>().spriteName = (int.Parse(End_ZaiLaiYiCi.GetComponent<UISprite>().spriteName) - shownSkin * gameCtrlInstance.maxId + gameCtrlInstance.maxId * gameCtrlInstance.PiFuMul).ToString();
+                End_FanHui.GetComponent<UISprite>().spriteName = (int.Parse(End_FanHui.GetComponent<UISprite>().spriteName) - shownSkin * gameCtrlInstance.maxId + gameCtrlInstance.maxId * gameCtrlInstance.PiFuMul).ToString();
+                m_YinYueToggle.GetComponent<UISprite>().spriteName = (int.Parse(m_YinYueToggle.GetComponent<UISprite>().spriteName) - shownSkin * gameCtrlInstance.maxId + gameCtrlInstance.maxId * gameCtrlInstance.PiFuMul).ToString();
+                m_YinXiaoToggle.GetComponent<UISprite>().spriteName = (int.Parse(m_YinXiaoToggle.GetComponent<UISprite>().spriteName) - shownSkin * gameCtrlInstance.maxId + gameCtrlInstance.maxId * gameCtrlInstance.PiFuMul).ToString();
+                ScoreListButton.GetComponent<UISprite>().spriteName = (int.Parse(ScoreListButton.GetComponent<UISprite>().spriteName) - shownSkin * gameCtrlInstance.maxId + gameCtrlInstance.maxId * gameCtrlInstance.PiFuMul).ToString();
+                ShuoMingButton.GetComponent<UISprite>().spriteName = (int.Parse(ShuoMingButton.GetComponent<UISprite>().spriteName) - shownSkin * gameCtrlInstance.maxId + gameCtrlInstance.maxId * gameCtrlInstance.PiFuMul).ToString();
             }
         }
 

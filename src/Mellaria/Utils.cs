@@ -120,11 +120,10 @@ namespace  Mellaria
         {
             // Uses the target's screen depth so the result lies in the target's plane; with a
             // perspective camera a z of 0 would collapse to the camera position.
-            Vector3 temp = camera.WorldToScreenPoint(targetObj.transform.position);
-            Vector3 screenPos = new Vector3(pos.x, pos.y, temp.z);
+            Vector3 targetScreenPos = camera.WorldToScreenPoint(targetObj.transform.position);
+            Vector3 screenPos = new Vector3(pos.x, pos.y, targetScreenPos.z);
 
-            Vector3 worldPos = camera.ScreenToWorldPoint(screenPos);
-            return worldPos;
+            return camera.ScreenToWorldPoint(screenPos);
 
         }		
 	
