@@ -308,6 +308,6 @@ public class GameCtrl : MonoBehaviour {
             yield return null;
         }
         PlayerLocalData.SaveScore(m_score);
-        m_uiGame.ReferenceScoreList();
+        m_uiGame.RefreshScoreList();
     }
 }

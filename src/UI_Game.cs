@@ -151,7 +151,7 @@ public class UI_Game : MonoBehaviour
         gameCtrlInstance = GameCtrl.GetInstance();
         //更新球信息
         RefreshScore(0);
-        ReferenceScoreList();
+        RefreshScoreList();
         // Applies whichever skin toggle is on at launch, so backgrounds and button sprites match
         // before the first screen shows.
         OnClickQueDingButton(this.gameObject);
@@ -758,7 +758,7 @@ public class UI_Game : MonoBehaviour
         }
     }
 
-    public void ReferenceScoreList()
+    public void RefreshScoreList()
     {
         List<int> TemScore= PlayerLocalData.GetScoreList();
         for(int i = 0; i < m_Scorelist.Count; i++)

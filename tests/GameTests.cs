@@ -1,5 +1,5 @@
-// One short test a job of ../shared/JOBS.md, through the game's scene as the host drives it, then the
-// rules those jobs rest on. Each test loads the scene anew, with its own PlayerPrefs file.
+// One short test for each thing a player can do, through the game's scene as the host drives it,
+// then the rules those rest on. Each test loads the scene anew, with its own PlayerPrefs file.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -393,7 +393,7 @@ public class GameTests : IDisposable {
         Click("UI_Login/Btn_GameSet");
         Click("Audio_Toggle/Score/ScoreButton");
         Assert.True(Shown("Audio_Toggle/Score/ScoreInfo"));
-        GameScene.UIGame.GetComponent<UI_Game>().ReferenceScoreList();
+        GameScene.UIGame.GetComponent<UI_Game>().RefreshScoreList();
         Assert.Equal("42", Text("Audio_Toggle/Score/ScoreInfo/Score0"));
         Click("Audio_Toggle/Score/ScoreInfo/ScorePanel");
         Assert.False(Shown("Audio_Toggle/Score/ScoreInfo"));
